@@ -1,0 +1,435 @@
+using DocumentFormat.OpenXml;
+using DocumentFormat.OpenXml.Wordprocessing;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
+
+namespace LanlaVo
+{
+    public class LanlaVoParagraph
+    {
+        public Text text1 = new Text();
+        public Run run1 = new Run();
+        public RunProperties runProps1 = new RunProperties();
+        public ParagraphProperties paraProps1 = new ParagraphProperties();
+        public Paragraph para1 = new Paragraph();
+
+        public string paraStyleId { get; set; }
+        public string txt { get; set; }
+        public string size { get; set; }
+        public string font { get; set; }
+        public bool isBold { get; set; }
+        public bool isItalic { get; set; }
+        public UnderlineValues _underline { get; set; }
+        public RunFonts runfonts1 { get; set; }
+
+        /// <summary>
+        /// These field parts are shared instance fields, so one LanlaVoParagraph can produce one
+        /// footer; a second call would append the same elements again to a new run, which Open XML
+        /// rejects when they already have a parent.
+        /// </summary>
+        private FieldChar fieldchar1 = new FieldChar() { FieldCharType = FieldCharValues.Begin };
+        private FieldCode fieldcode = new FieldCode() { Space = SpaceProcessingModeValues.Preserve };
+        private FieldChar fieldchar2 = new FieldChar() { FieldCharType = FieldCharValues.Separate };
+        private FieldChar filedchar3 = new FieldChar() { FieldCharType = FieldCharValues.End };
+
+        public Run GenRun(string txt)
+        {
+            Text text3 = new Text();
+            text3 = addText(txt);
+            Run run3 = new Run();
+            run3 = addRun(text3);
+
+            return run3;
+        }
+
+
+
+
+        public Paragraph GenerateParagraph(LanlaVoParagraph paraModel)
+        {
+            Paragraph id = new Paragraph();
+            Text text2 = new Text() { Text = paraModel.txt };
+            Run run2 = new Run();
+            RunProperties runProps2 = new RunProperties();
+            Bold bold = new Bold();
+
+            if (paraModel.isBold) runProps2.Append(bold);
+            if (paraModel.isItalic)
+            {
+                Italic italic = new Italic();
+                runProps2.Append(italic);
+            }
+
+            // Only a Normal paragraph with no size gets 24 half-points, that is 12 pt; this also
+            // writes "24" back into the model. Other styles keep their style's size, and a size
+            // set on any other model is never applied.
+            if (paraModel.paraStyleId == "Normal" && paraModel.size == null)
+            {
+                paraModel.size = "24";
+                FontSize fontsize = new FontSize() { Val = paraModel.size };
+                runProps2.Append(fontsize);
+            }
+            run2.Append(runProps2);
+            run2.Append(text2);
+
+            ParagraphProperties paraProps2 = addParaProps(paraModel.paraStyleId);
+
+
+            id.Append(paraProps2, run2);
+
+            return id;
+
+        }
+
+
+
+
+        public Paragraph GenerateParaForFooter(LanlaVoParagraph paramModel)
+        {
+            RunProperties runProps3 = new RunProperties();
+            Text text3 = new Text();
+            text3 = addText(paramModel.txt);
+            Run run3 = new Run();
+            run3 = addRunForFooter(text3, fieldchar1, fieldcode, fieldchar2, filedchar3);
+            ParagraphProperties paraProps3 = addParaProps(paramModel.paraStyleId);
+            Paragraph para = addPara(run3, paraProps3);
+            return para;
+        }
+
+
+
+        /// <summary>
+        /// A section break stored in this paragraph's properties applies to the content before it,
+        /// so this paragraph closes a landscape section.
+        /// </summary>
+        public Paragraph PageOrientation()
+        {
+            Paragraph para = new Paragraph();
+            ParagraphProperties paraProps2 = new ParagraphProperties();
+            SectionProperties sectPr = new SectionProperties();
+            // Width and height are in twentieths of a point: 15840 by 12240 is 11 by 8.5 inches, a
+            // letter page turned to landscape. In the margins below, 1440 is one inch.
+            PageSize pageSize = new PageSize { Width = (UInt32Value)15840U, Height = (UInt32Value)12240U, Orient = PageOrientationValues.Landscape };
+            PageMargin pageMargin = new PageMargin { Top = 720, Right = Convert.ToUInt32(1440), Bottom = 360, Left = Convert.ToUInt32(1440), Header = (UInt32Value)450U, Footer = (UInt32Value)720U, Gutter = (UInt32Value)0U };
+            sectPr.Append(pageSize, pageMargin);
+            paraProps2.Append(sectPr);
+            para.Append(paraProps2);
+            return para;
+        }
+
+        /// <summary>
+        /// Only the section type is given, with no page size, so this next-page break falls back to
+        /// Word's defaults for any size or margins that are not set.
+        /// </summary>
+        public Paragraph GenSectionBreak()
+        {
+            Paragraph para = new Paragraph();
+            ParagraphProperties paraProps2 = new ParagraphProperties();
+            SectionProperties sectPr = new SectionProperties();
+            SectionType sectionType = new SectionType { Val = SectionMarkValues.NextPage };
+            sectPr.Append(sectionType);
+
+            paraProps2.Append(sectPr);
+            para.Append(paraProps2);
+            return para;
+        }
+
+        
+
+        public Paragraph GenPageBreak() 
+        {
+
+            Paragraph para = new Paragraph();
+            Run run = new Run();
+            Break pageBreak = new Break() { Type = BreakValues.Page };
+            run.Append(pageBreak);
+            para.Append(run);
+            return para;
+
+
+        }
+
+        public Paragraph GenParaWithItalics(LanlaVoParagraph paramModel, int NumberingId)
+        {
+            Paragraph para1 = new Paragraph();
+            // Lookarounds capture only the text between "[" and "]", without the brackets; the "["
+            // stays in the preceding normal part and "]" is re-emitted by getItalic.
+            string pattern = @"(?<=\[)(.*?)(?=\])";
+            MatchCollection match = Regex.Matches(paramModel.txt, pattern);
+            List<string> normal = new List<string>();
+            List<string> italics = new List<string>();
+            foreach (var item in match)
+            {
+                // Splitting on the bracket content cuts at its first occurrence anywhere in the
+                // text, so the prefix taken here is everything before that first occurrence,
+                // including the opening "[".
+                string[] test = paramModel.txt.Split(new string[] { item.ToString() }, StringSplitOptions.None);
+                normal.Add(test[0]);
+                italics.Add(item.ToString());
+                string stri = test[0] + item.ToString() + "]";
+                // The remaining text becomes everything after the first "prefix + content + ]", so
+                // each pass consumes one bracketed part; a later match against the shortened text
+                // relies on the prefix and content appearing again in order.
+                string[] testi = paramModel.txt.Split(new string[] { stri }, StringSplitOptions.None);
+                // This overwrites the caller's txt, so after the call the model holds only the
+                // tail after the last bracket, not the original text.
+                paramModel.txt = testi[1];
+            }
+
+            ParagraphProperties paraProps2 = addParaProps(paramModel.paraStyleId);
+            // Style "GSAListParagraphalpha" uses numbering level 0 and "GSAListParagraphalpha2"
+            // uses level 1, both with the caller's numbering id; other styles get no numbering.
+            if (paramModel.paraStyleId == "GSAListParagraphalpha")
+            {
+                NumberingProperties numberingProperties = new NumberingProperties();
+                NumberingLevelReference numberingLevelReference = new NumberingLevelReference() { Val = 0 };
+                DocumentFormat.OpenXml.Wordprocessing.NumberingId numberingId = new DocumentFormat.OpenXml.Wordprocessing.NumberingId() { Val = NumberingId };
+                numberingProperties.Append(numberingLevelReference, numberingId);
+                paraProps2.Append(numberingProperties);
+            }
+
+
+            if (paramModel.paraStyleId == "GSAListParagraphalpha2")
+            {
+                NumberingProperties numberingProperties3 = new NumberingProperties();
+                NumberingLevelReference numberingLevelReference3 = new NumberingLevelReference() { Val = 1 };
+                DocumentFormat.OpenXml.Wordprocessing.NumberingId numberingId3 = new DocumentFormat.OpenXml.Wordprocessing.NumberingId() { Val = NumberingId };
+                numberingProperties3.Append(numberingLevelReference3, numberingId3);
+                paraProps2.Append(numberingProperties3);
+            }
+
+
+        para1.Append(paraProps2);
+            for (int i=0;i<normal.Count; i++)
+            {
+                    getNormal(normal[i],para1);
+                // Italics are written only when the preceding normal part ends with "[", so an
+                // empty or repeated bracket content that split elsewhere yields no italic run.
+                if(normal[i].EndsWith("["))getItalic(italics[i], para1);
+            }
+            // Whatever follows the last closing bracket, or the whole text when there are no
+            // brackets, is written as plain text.
+            if (paramModel.txt != null) getNormal(paramModel.txt, para1);
+            return para1;
+        }
+
+        public void getItalic(string txt, Paragraph para)
+        {
+            Text text2 = addText(txt);
+            Run run2 = new Run();
+            RunProperties runProps2 = new RunProperties();
+            Italic italic = new Italic();
+            runProps2.Append(italic);
+            run2.Append(runProps2, text2);
+
+            Run run3 = new Run();
+            // The closing bracket is written back as plain text with a trailing space, so
+            // "[abc]def" comes out as "[" "abc" "] " "def" with an extra space.
+            Text text3 = new Text() { Text = "] " };
+            run3.Append(text3);
+            para.Append(run2, run3);
+        }
+        public void getNormal(string txt, Paragraph para)
+        {
+            Text text2 = addText(txt);
+            Run run2 = new Run();
+            run2.Append( text2);
+
+            para.Append(run2);
+        }
+
+
+        /// <summary>
+        /// The label text comes first, then a PAGE field made of begin, code, separate and end; no
+        /// cached result run is placed before the end, so Word shows the page number only once
+        /// fields are updated.
+        /// </summary>
+        public Run addRunForFooter(Text txt, FieldChar fieldChar, FieldCode fieldCode, FieldChar fieldChar2, FieldChar fieldChar3)
+        {
+            Run run3 = new Run();
+            run3.Append(txt);
+            run3.Append(fieldChar);
+            fieldCode.Text = @" PAGE   \* MERGEFORMAT ";
+            run3.Append(fieldCode);
+            run3.Append(fieldChar2);
+            run3.Append(fieldChar3);
+            return run3;
+        }
+
+
+
+
+        public Paragraph addPara(Run run, ParagraphProperties paraProps)
+        {
+            Paragraph para = new Paragraph();
+            para.Append(paraProps, run);
+            return para;
+        }
+
+
+
+
+
+        public ParagraphProperties addParaProps(string styleId)
+        {
+            ParagraphProperties paraProps2 = new ParagraphProperties();
+            ParagraphStyleId paraStyle1 = new ParagraphStyleId() { Val = styleId };
+            paraProps2.Append(paraStyle1);
+            return paraProps2;
+        }
+
+        public Run addRun(Text txt)
+        {
+            Run run3 = new Run();
+            run3.Append(txt);
+            return run3;
+        }
+
+        public Text addText(string txt)
+        {
+
+            // Space preservation keeps leading and trailing spaces, such as those around the split
+            // bracket parts, from being dropped by Word.
+            Text text3 = new Text(txt) { Space = SpaceProcessingModeValues.Preserve };
+            text3.Text = txt;
+            return text3;
+
+
+
+        }
+
+        public Paragraph GenParaWithTabeBookmark(LanlaVoParagraph paramModel)
+        {
+
+            RunProperties runProps3 = new RunProperties();
+            Text text3 = new Text();
+            text3 = addText(paramModel.txt);
+            Run run3 = new Run();
+            run3 = addRun2(text3);
+            ParagraphProperties paraProps3 = addParaProps(paramModel.paraStyleId);
+           
+            Paragraph para = addParaWithTableBookMark(run3, paraProps3, paramModel);
+           
+
+
+            return para;
+        }
+
+
+
+        public Paragraph GenParaWithFigureBookmark(LanlaVoParagraph paramModel)
+        { 
+            RunProperties runProps3 = new RunProperties();
+            Text text3 = new Text();
+            text3 = addText(paramModel.txt);
+            Run run3 = new Run();
+            run3 = addRun3(text3);
+            ParagraphProperties paraProps3 = addParaProps(paramModel.paraStyleId);
+            Paragraph para = addParaWithFigureBookMark(run3, paraProps3, paramModel);
+            return para;
+        }
+
+        /// <summary>
+        /// These counters are static, so bookmark names keep counting up across every document
+        /// built in the same process and are never reset. Concurrent use can give two paragraphs
+        /// the same name.
+        /// </summary>
+        private static int tocBookmarkCount = 0;
+        private static int tableBookmarkCount = 0;
+        private static int figureBookmarkCount = 0;
+
+        public Paragraph addParaWithTableBookMark(Run run, ParagraphProperties paraProps,LanlaVoParagraph paramod)
+        {
+            Paragraph para = new Paragraph();
+            // The bookmark id is set to the same text as the name, such as "ListTable0", so the
+            // number used here must match the one in the bookmark end. Incrementing happens only
+            // after both are built.
+            BookmarkStart bms2 = new BookmarkStart() { Name = "ListTable" + tableBookmarkCount, Id = "ListTable" + tableBookmarkCount };
+            BookmarkEnd bme2 = new BookmarkEnd() { Id = "ListTable" + tableBookmarkCount };
+            para.Append(paraProps, bms2, run, bme2);
+            tableBookmarkCount++;
+            return para;
+        }
+
+        public Paragraph addParaWithFigureBookMark(Run run, ParagraphProperties paraProps, LanlaVoParagraph paramod)
+        {
+                Paragraph para = new Paragraph();
+                BookmarkStart bms2 = new BookmarkStart() { Name = "ListOfFigures" + figureBookmarkCount, Id = "ListOfFigures" + figureBookmarkCount };
+                BookmarkEnd bme2 = new BookmarkEnd() { Id = "ListOfFigures" + figureBookmarkCount };
+                para.Append(paraProps, bms2, run, bme2);
+                figureBookmarkCount++;
+                return para;
+        
+        }
+
+        public Run addRun2(Text txt)
+        {
+            Run run3 = new Run();
+            FieldChar fieldChar2 = new FieldChar() { FieldCharType = FieldCharValues.Begin };
+            run3.Append(fieldChar2);
+
+            FieldCode fieldCode3 = new FieldCode() { Space = SpaceProcessingModeValues.Preserve };
+            // The SEQ field numbers tables in document order, and "\s 1" restarts the count at
+            // each Heading 1. The caption text is placed as the field's result, so updating fields
+            // in Word replaces it with the number.
+            fieldCode3.Text = " SEQ Table \\* ARABIC \\s 1 ";
+            run3.Append(fieldCode3);
+            FieldChar fieldChar3 = new FieldChar() { FieldCharType = FieldCharValues.Separate };
+            run3.Append(fieldChar3);
+
+            run3.Append(txt);
+            FieldChar fieldChar4 = new FieldChar() { FieldCharType = FieldCharValues.End };
+            run3.Append(fieldChar4);
+            return run3;
+        }
+
+        public Run addRun3(Text txt)
+        {
+            Run run3 = new Run();
+            FieldChar fieldChar2 = new FieldChar() { FieldCharType = FieldCharValues.Begin };
+            run3.Append(fieldChar2);
+
+            FieldCode fieldCode3 = new FieldCode() { Space = SpaceProcessingModeValues.Preserve };
+            fieldCode3.Text = " SEQ Figure \\* ARABIC \\s 1 ";
+            run3.Append(fieldCode3);
+            FieldChar fieldChar3 = new FieldChar() { FieldCharType = FieldCharValues.Separate };
+            run3.Append(fieldChar3);
+
+            run3.Append(txt);
+            FieldChar fieldChar4 = new FieldChar() { FieldCharType = FieldCharValues.End };
+            run3.Append(fieldChar4);
+            return run3;
+        }
+
+        public Paragraph GenParaWithBookmark(LanlaVoParagraph paramModel)
+        {
+
+            RunProperties runProps3 = new RunProperties();
+            Text text3 = new Text();
+            text3 = addText(paramModel.txt);
+            Run run3 = new Run();
+            run3 = addRun(text3);
+            ParagraphProperties paraProps3 = addParaProps(paramModel.paraStyleId);
+           
+            Paragraph para = addParaWithBookMark(run3, paraProps3, paramModel);
+
+        
+
+            return para;
+        }
+
+        public Paragraph addParaWithBookMark(Run run, ParagraphProperties paraProps, LanlaVoParagraph paramod)
+        {
+            Paragraph para = new Paragraph();
+            // Headings get bookmarks named "TOC0", "TOC1" and onward, in the order this method is
+            // called.
+            BookmarkStart bms2 = new BookmarkStart() { Name = "TOC" + tocBookmarkCount, Id = "TOC" + tocBookmarkCount };
+            BookmarkEnd bme2 = new BookmarkEnd() { Id = "TOC" + tocBookmarkCount };
+            para.Append(paraProps, bms2, run, bme2);
+            tocBookmarkCount++;
+            return para;
+        }
+    }
+}
