@@ -160,23 +160,20 @@ namespace LanlaVo
             MatchCollection match = Regex.Matches(paramModel.txt, pattern);
             List<string> normal = new List<string>();
             List<string> italics = new List<string>();
-            foreach (var item in match)
+            int start = 0;
+            foreach (Match item in match)
             {
-                // Splitting on the bracket content cuts at its first occurrence anywhere in the
-                // text, so the prefix taken here is everything before that first occurrence,
-                // including the opening "[".
-                string[] test = paramModel.txt.Split(new string[] { item.ToString() }, StringSplitOptions.None);
-                normal.Add(test[0]);
-                italics.Add(item.ToString());
-                string stri = test[0] + item.ToString() + "]";
-                // The remaining text becomes everything after the first "prefix + content + ]", so
-                // each pass consumes one bracketed part; a later match against the shortened text
-                // relies on the prefix and content appearing again in order.
-                string[] testi = paramModel.txt.Split(new string[] { stri }, StringSplitOptions.None);
-                // This overwrites the caller's txt, so after the call the model holds only the
-                // tail after the last bracket, not the original text.
-                paramModel.txt = testi[1];
+                // Each plain part runs from the end of the previous "]" up to this match, taken
+                // at the match's own position, so it includes the opening "[". A match that
+                // starts inside the previous one's content ("[a[]") is skipped.
+                if (item.Index < start) continue;
+                normal.Add(paramModel.txt.Substring(start, item.Index - start));
+                italics.Add(item.Value);
+                start = item.Index + item.Length + 1;
             }
+            // This overwrites the caller's txt, so after the call the model holds only the
+            // tail after the last bracket, not the original text.
+            paramModel.txt = paramModel.txt.Substring(start);
 
             ParagraphProperties paraProps2 = addParaProps(paramModel.paraStyleId);
             // Style "GSAListParagraphalpha" uses numbering level 0 and "GSAListParagraphalpha2"
@@ -205,8 +202,7 @@ namespace LanlaVo
             for (int i=0;i<normal.Count; i++)
             {
                     getNormal(normal[i],para1);
-                // Italics are written only when the preceding normal part ends with "[", so an
-                // empty or repeated bracket content that split elsewhere yields no italic run.
+                // Every plain part ends with the "[" that opens the italic part after it.
                 if(normal[i].EndsWith("["))getItalic(italics[i], para1);
             }
             // Whatever follows the last closing bracket, or the whole text when there are no
@@ -225,9 +221,9 @@ namespace LanlaVo
             run2.Append(runProps2, text2);
 
             Run run3 = new Run();
-            // The closing bracket is written back as plain text with a trailing space, so
-            // "[abc]def" comes out as "[" "abc" "] " "def" with an extra space.
-            Text text3 = new Text() { Text = "] " };
+            // The closing bracket is written back as plain text, so "[abc]def" comes out as
+            // "[" "abc" "]" "def".
+            Text text3 = new Text() { Text = "]" };
             run3.Append(text3);
             para.Append(run2, run3);
         }
