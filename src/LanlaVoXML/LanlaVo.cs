@@ -127,8 +127,8 @@ namespace LanlaVoXML
 
         }
         /// <summary>
-        /// The returned bytes hold the document as it was reopened and saved; WaterMarkText is not
-        /// read here.
+        /// The returned bytes hold the document as it was reopened and saved, with WaterMarkText as
+        /// a watermark in every header; a document with no header gets one for every section.
         /// </summary>
         public static byte[] AddWaterMark(byte[] fileName, String WaterMarkText)
         {
@@ -141,6 +141,39 @@ namespace LanlaVoXML
                 // The stream already holds the bytes, so the package is opened in place and edits
                 // made through it land in the same stream that is returned.
                 WordprocessingDocument wordDoc = WordprocessingDocument.Open(stream, true);
+
+                // Word stores a text watermark as a VML text path (shape type 136) in a header
+                // paragraph: turned 315 degrees, centred on the margins, half-transparent silver
+                // with no stroke, and behind the text through its negative z-index.
+                Paragraph waterMarkPara = new Paragraph(new Run(new Picture(
+                    new Shapetype(new DocumentFormat.OpenXml.Vml.Path() { AllowTextPath = true }, new TextPath() { On = true, FitShape = true })
+                    { Id = "_x0000_t136", CoordinateSize = "21600,21600", OptionalNumber = 136, EdgePath = "m0,l21600,m0,21600l21600,21600e" },
+                    new Shape(new Fill() { Opacity = ".5" }, new TextPath() { Style = "font-family:\"Calibri\";font-size:1pt", String = WaterMarkText })
+                    {
+                        Id = "PowerPlusWaterMarkObject", Type = "#_x0000_t136", FillColor = "silver", Stroked = false,
+                        Style = "position:absolute;margin-left:0;margin-top:0;width:468pt;height:117pt;rotation:315;z-index:-251657216;"
+                            + "mso-position-horizontal:center;mso-position-horizontal-relative:margin;mso-position-vertical:center;mso-position-vertical-relative:margin"
+                    })));
+
+                MainDocumentPart mainPart = wordDoc.MainDocumentPart;
+                if (!mainPart.HeaderParts.Any())
+                {
+                    // The new header is the default header of every section: those closed by a
+                    // section break in a paragraph, and the body's last one, added where missing.
+                    HeaderPart headerPart = mainPart.AddNewPart<HeaderPart>();
+                    headerPart.Header = new Header();
+                    Body body = mainPart.Document.Body;
+                    if (!body.Elements<SectionProperties>().Any()) body.Append(new SectionProperties());
+                    foreach (SectionProperties sectPr in body.Descendants<SectionProperties>())
+                    {
+                        sectPr.PrependChild(new HeaderReference() { Type = HeaderFooterValues.Default, Id = mainPart.GetIdOfPart(headerPart) });
+                    }
+                }
+                foreach (HeaderPart headerPart in mainPart.HeaderParts)
+                {
+                    headerPart.Header.Append(waterMarkPara.CloneNode(true));
+                    headerPart.Header.Save();
+                }
 
                 wordDoc.MainDocumentPart.Document.Save();
 
