@@ -203,7 +203,7 @@ namespace LanlaVo
             {
                     getNormal(normal[i],para1);
                 // Every plain part ends with the "[" that opens the italic part after it.
-                if(normal[i].EndsWith("["))getItalic(italics[i], para1);
+                getItalic(italics[i], para1);
             }
             // Whatever follows the last closing bracket, or the whole text when there are no
             // brackets, is written as plain text.

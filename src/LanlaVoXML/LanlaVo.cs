@@ -162,11 +162,12 @@ namespace LanlaVoXML
                     // section break in a paragraph, and the body's last one, added where missing.
                     HeaderPart headerPart = mainPart.AddNewPart<HeaderPart>();
                     headerPart.Header = new Header();
+                    string headerId = mainPart.GetIdOfPart(headerPart);
                     Body body = mainPart.Document.Body;
                     if (!body.Elements<SectionProperties>().Any()) body.Append(new SectionProperties());
                     foreach (SectionProperties sectPr in body.Descendants<SectionProperties>())
                     {
-                        sectPr.PrependChild(new HeaderReference() { Type = HeaderFooterValues.Default, Id = mainPart.GetIdOfPart(headerPart) });
+                        sectPr.PrependChild(new HeaderReference() { Type = HeaderFooterValues.Default, Id = headerId });
                     }
                 }
                 foreach (HeaderPart headerPart in mainPart.HeaderParts)
