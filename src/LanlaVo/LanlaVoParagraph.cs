@@ -25,9 +25,8 @@ namespace LanlaVo
         public RunFonts runfonts1 { get; set; }
 
         /// <summary>
-        /// These field parts are shared instance fields, so one LanlaVoParagraph can produce one
-        /// footer; a second call would append the same elements again to a new run, which Open XML
-        /// rejects when they already have a parent.
+        /// These field parts are shared instance fields, so each footer appends its own copies of
+        /// them; appending the same elements to a second run would throw, as they have a parent.
         /// </summary>
         private FieldChar fieldchar1 = new FieldChar() { FieldCharType = FieldCharValues.Begin };
         private FieldCode fieldcode = new FieldCode() { Space = SpaceProcessingModeValues.Preserve };
@@ -62,15 +61,16 @@ namespace LanlaVo
                 runProps2.Append(italic);
             }
 
-            // Only a Normal paragraph with no size gets 24 half-points, that is 12 pt; this also
-            // writes "24" back into the model. Other styles keep their style's size, and a size
-            // set on any other model is never applied.
+            // A Normal paragraph with no size gets 24 half-points, that is 12 pt; this also
+            // writes "24" back into the model. Other styles with no size keep their style's size.
             if (paraModel.paraStyleId == "Normal" && paraModel.size == null)
             {
                 paraModel.size = "24";
                 FontSize fontsize = new FontSize() { Val = paraModel.size };
                 runProps2.Append(fontsize);
             }
+            else if (paraModel.size != null) runProps2.Append(new FontSize() { Val = paraModel.size });
+            if (paraModel.font != null) runProps2.PrependChild(new RunFonts() { Ascii = paraModel.font, HighAnsi = paraModel.font });
             run2.Append(runProps2);
             run2.Append(text2);
 
@@ -92,7 +92,7 @@ namespace LanlaVo
             Text text3 = new Text();
             text3 = addText(paramModel.txt);
             Run run3 = new Run();
-            run3 = addRunForFooter(text3, fieldchar1, fieldcode, fieldchar2, filedchar3);
+            run3 = addRunForFooter(text3, (FieldChar)fieldchar1.CloneNode(true), (FieldCode)fieldcode.CloneNode(true), (FieldChar)fieldchar2.CloneNode(true), (FieldChar)filedchar3.CloneNode(true));
             ParagraphProperties paraProps3 = addParaProps(paramModel.paraStyleId);
             Paragraph para = addPara(run3, paraProps3);
             return para;
@@ -335,15 +335,17 @@ namespace LanlaVo
         private static int tocBookmarkCount = 0;
         private static int tableBookmarkCount = 0;
         private static int figureBookmarkCount = 0;
+        // A bookmark id must be a number, unique in the document. Each bookmark adds one to one
+        // counter, so their sum is a number that no earlier bookmark has taken.
+        private static string bookmarkId => (tocBookmarkCount + tableBookmarkCount + figureBookmarkCount).ToString();
 
         public Paragraph addParaWithTableBookMark(Run run, ParagraphProperties paraProps,LanlaVoParagraph paramod)
         {
             Paragraph para = new Paragraph();
-            // The bookmark id is set to the same text as the name, such as "ListTable0", so the
-            // number used here must match the one in the bookmark end. Incrementing happens only
-            // after both are built.
-            BookmarkStart bms2 = new BookmarkStart() { Name = "ListTable" + tableBookmarkCount, Id = "ListTable" + tableBookmarkCount };
-            BookmarkEnd bme2 = new BookmarkEnd() { Id = "ListTable" + tableBookmarkCount };
+            // The name, such as "ListTable0", and the id used here must match the ones in the
+            // bookmark end. Incrementing happens only after both are built.
+            BookmarkStart bms2 = new BookmarkStart() { Name = "ListTable" + tableBookmarkCount, Id = bookmarkId };
+            BookmarkEnd bme2 = new BookmarkEnd() { Id = bookmarkId };
             para.Append(paraProps, bms2, run, bme2);
             tableBookmarkCount++;
             return para;
@@ -352,8 +354,8 @@ namespace LanlaVo
         public Paragraph addParaWithFigureBookMark(Run run, ParagraphProperties paraProps, LanlaVoParagraph paramod)
         {
                 Paragraph para = new Paragraph();
-                BookmarkStart bms2 = new BookmarkStart() { Name = "ListOfFigures" + figureBookmarkCount, Id = "ListOfFigures" + figureBookmarkCount };
-                BookmarkEnd bme2 = new BookmarkEnd() { Id = "ListOfFigures" + figureBookmarkCount };
+                BookmarkStart bms2 = new BookmarkStart() { Name = "ListOfFigures" + figureBookmarkCount, Id = bookmarkId };
+                BookmarkEnd bme2 = new BookmarkEnd() { Id = bookmarkId };
                 para.Append(paraProps, bms2, run, bme2);
                 figureBookmarkCount++;
                 return para;
@@ -368,16 +370,16 @@ namespace LanlaVo
 
             FieldCode fieldCode3 = new FieldCode() { Space = SpaceProcessingModeValues.Preserve };
             // The SEQ field numbers tables in document order, and "\s 1" restarts the count at
-            // each Heading 1. The caption text is placed as the field's result, so updating fields
-            // in Word replaces it with the number.
+            // each Heading 1. The caption text follows the field's end, so updating fields in Word
+            // puts the number before it and leaves the text.
             fieldCode3.Text = " SEQ Table \\* ARABIC \\s 1 ";
             run3.Append(fieldCode3);
             FieldChar fieldChar3 = new FieldChar() { FieldCharType = FieldCharValues.Separate };
             run3.Append(fieldChar3);
 
-            run3.Append(txt);
             FieldChar fieldChar4 = new FieldChar() { FieldCharType = FieldCharValues.End };
             run3.Append(fieldChar4);
+            run3.Append(txt);
             return run3;
         }
 
@@ -393,9 +395,9 @@ namespace LanlaVo
             FieldChar fieldChar3 = new FieldChar() { FieldCharType = FieldCharValues.Separate };
             run3.Append(fieldChar3);
 
-            run3.Append(txt);
             FieldChar fieldChar4 = new FieldChar() { FieldCharType = FieldCharValues.End };
             run3.Append(fieldChar4);
+            run3.Append(txt);
             return run3;
         }
 
@@ -421,8 +423,8 @@ namespace LanlaVo
             Paragraph para = new Paragraph();
             // Headings get bookmarks named "TOC0", "TOC1" and onward, in the order this method is
             // called.
-            BookmarkStart bms2 = new BookmarkStart() { Name = "TOC" + tocBookmarkCount, Id = "TOC" + tocBookmarkCount };
-            BookmarkEnd bme2 = new BookmarkEnd() { Id = "TOC" + tocBookmarkCount };
+            BookmarkStart bms2 = new BookmarkStart() { Name = "TOC" + tocBookmarkCount, Id = bookmarkId };
+            BookmarkEnd bme2 = new BookmarkEnd() { Id = bookmarkId };
             para.Append(paraProps, bms2, run, bme2);
             tocBookmarkCount++;
             return para;

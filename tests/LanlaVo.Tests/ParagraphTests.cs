@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using DocumentFormat.OpenXml;
@@ -72,8 +73,10 @@ namespace LanlaVo.Tests
             Run footer = model.GenerateParaForFooter(model).Elements<Run>().Single();
             Assert.Equal("Page ", Assert.IsType<Text>(footer.FirstChild).Text);
             Assert.Contains("PAGE", footer.GetFirstChild<FieldCode>().Text);
+            Assert.Contains("PAGE", model.GenerateParaForFooter(model).Descendants<FieldCode>().Single().Text);
 
             model = new LanlaVoParagraph { txt = "caption", paraStyleId = "Caption" };
+            List<int> ids = new List<int>();
             foreach ((System.Func<LanlaVoParagraph, Paragraph> generate, string name, string field) in new (System.Func<LanlaVoParagraph, Paragraph>, string, string)[]
             {
                 (model.GenParaWithBookmark, "TOC", null),
@@ -87,15 +90,22 @@ namespace LanlaVo.Tests
                 int number = int.Parse(firstName.Substring(name.Length));
                 Assert.Equal(name + (number + 1), second.GetFirstChild<BookmarkStart>().Name.Value);
                 Assert.IsType<BookmarkEnd>(first.LastChild);
+                foreach (Paragraph para in new[] { first, second })
+                {
+                    ids.Add(int.Parse(para.GetFirstChild<BookmarkStart>().Id.Value));
+                    Assert.Equal(ids.Last().ToString(), ((BookmarkEnd)para.LastChild).Id.Value);
+                }
                 Assert.Equal("caption", first.Descendants<Text>().Single().Text);
                 if (field != null)
                 {
                     Run run = first.Elements<Run>().Single();
                     Assert.Contains(field, run.GetFirstChild<FieldCode>().Text);
                     Assert.Equal(FieldCharValues.Begin, ((FieldChar)run.FirstChild).FieldCharType.Value);
-                    Assert.Equal(FieldCharValues.End, ((FieldChar)run.LastChild).FieldCharType.Value);
+                    Assert.Equal(FieldCharValues.End, ((FieldChar)run.LastChild.PreviousSibling()).FieldCharType.Value);
+                    Assert.IsType<Text>(run.LastChild);
                 }
             }
+            Assert.Equal(ids.Count, ids.Distinct().Count());
 
             Paragraph flagged = model.GenerateParagraph(new LanlaVoParagraph { txt = "t", paraStyleId = "Normal", isBold = true, isItalic = true });
             Assert.NotNull(flagged.Descendants<Bold>().Single());
