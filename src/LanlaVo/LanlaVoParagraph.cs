@@ -31,7 +31,7 @@ namespace LanlaVo
         private FieldChar fieldchar1 = new FieldChar() { FieldCharType = FieldCharValues.Begin };
         private FieldCode fieldcode = new FieldCode() { Space = SpaceProcessingModeValues.Preserve };
         private FieldChar fieldchar2 = new FieldChar() { FieldCharType = FieldCharValues.Separate };
-        private FieldChar filedchar3 = new FieldChar() { FieldCharType = FieldCharValues.End };
+        private FieldChar fieldchar3 = new FieldChar() { FieldCharType = FieldCharValues.End };
 
         public Run GenRun(string txt)
         {
@@ -48,7 +48,7 @@ namespace LanlaVo
 
         public Paragraph GenerateParagraph(LanlaVoParagraph paraModel)
         {
-            Paragraph id = new Paragraph();
+            Paragraph para = new Paragraph();
             Text text2 = new Text() { Text = paraModel.txt };
             Run run2 = new Run();
             RunProperties runProps2 = new RunProperties();
@@ -77,9 +77,9 @@ namespace LanlaVo
             ParagraphProperties paraProps2 = addParaProps(paraModel.paraStyleId);
 
 
-            id.Append(paraProps2, run2);
+            para.Append(paraProps2, run2);
 
-            return id;
+            return para;
 
         }
 
@@ -92,7 +92,7 @@ namespace LanlaVo
             Text text3 = new Text();
             text3 = addText(paramModel.txt);
             Run run3 = new Run();
-            run3 = addRunForFooter(text3, (FieldChar)fieldchar1.CloneNode(true), (FieldCode)fieldcode.CloneNode(true), (FieldChar)fieldchar2.CloneNode(true), (FieldChar)filedchar3.CloneNode(true));
+            run3 = addRunForFooter(text3, (FieldChar)fieldchar1.CloneNode(true), (FieldCode)fieldcode.CloneNode(true), (FieldChar)fieldchar2.CloneNode(true), (FieldChar)fieldchar3.CloneNode(true));
             ParagraphProperties paraProps3 = addParaProps(paramModel.paraStyleId);
             Paragraph para = addPara(run3, paraProps3);
             return para;
@@ -157,11 +157,11 @@ namespace LanlaVo
             // Lookarounds capture only the text between "[" and "]", without the brackets; the "["
             // stays in the preceding normal part and "]" is re-emitted by getItalic.
             string pattern = @"(?<=\[)(.*?)(?=\])";
-            MatchCollection match = Regex.Matches(paramModel.txt, pattern);
+            MatchCollection matches = Regex.Matches(paramModel.txt, pattern);
             List<string> normal = new List<string>();
             List<string> italics = new List<string>();
             int start = 0;
-            foreach (Match item in match)
+            foreach (Match item in matches)
             {
                 // Each plain part runs from the end of the previous "]" up to this match, taken
                 // at the match's own position, so it includes the opening "[". A match that

@@ -130,14 +130,14 @@ namespace LanlaVoXML
         /// The returned bytes hold the document as it was reopened and saved, with WaterMarkText as
         /// a watermark in every header; a document with no header gets one for every section.
         /// </summary>
-        public static byte[] AddWaterMark(byte[] fileName, String WaterMarkText)
+        public static byte[] AddWaterMark(byte[] documentBytes, String WaterMarkText)
         {
             using (MemoryStream stream = new MemoryStream())
             {
 
                 // WriteAllBytes-style copy into a growable stream lets the document be opened for
                 // editing; a stream wrapped around the array directly could not grow.
-                stream.Write(fileName, 0, fileName.Length); //write to memory stream
+                stream.Write(documentBytes, 0, documentBytes.Length); //write to memory stream
                 // The stream already holds the bytes, so the package is opened in place and edits
                 // made through it land in the same stream that is returned.
                 WordprocessingDocument wordDoc = WordprocessingDocument.Open(stream, true);
