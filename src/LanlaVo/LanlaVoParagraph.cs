@@ -88,7 +88,6 @@ namespace LanlaVo
 
         public Paragraph GenerateParaForFooter(LanlaVoParagraph paramModel)
         {
-            RunProperties runProps3 = new RunProperties();
             Text text3 = new Text();
             text3 = addText(paramModel.txt);
             Run run3 = new Run();
@@ -111,8 +110,8 @@ namespace LanlaVo
             SectionProperties sectPr = new SectionProperties();
             // Width and height are in twentieths of a point: 15840 by 12240 is 11 by 8.5 inches, a
             // letter page turned to landscape. In the margins below, 1440 is one inch.
-            PageSize pageSize = new PageSize { Width = (UInt32Value)15840U, Height = (UInt32Value)12240U, Orient = PageOrientationValues.Landscape };
-            PageMargin pageMargin = new PageMargin { Top = 720, Right = Convert.ToUInt32(1440), Bottom = 360, Left = Convert.ToUInt32(1440), Header = (UInt32Value)450U, Footer = (UInt32Value)720U, Gutter = (UInt32Value)0U };
+            PageSize pageSize = new PageSize { Width = 15840U, Height = 12240U, Orient = PageOrientationValues.Landscape };
+            PageMargin pageMargin = new PageMargin { Top = 720, Right = 1440U, Bottom = 360, Left = 1440U, Header = 450U, Footer = 720U, Gutter = 0U };
             sectPr.Append(pageSize, pageMargin);
             paraProps2.Append(sectPr);
             para.Append(paraProps2);
@@ -299,7 +298,6 @@ namespace LanlaVo
         public Paragraph GenParaWithTabeBookmark(LanlaVoParagraph paramModel)
         {
 
-            RunProperties runProps3 = new RunProperties();
             Text text3 = new Text();
             text3 = addText(paramModel.txt);
             Run run3 = new Run();
@@ -317,7 +315,6 @@ namespace LanlaVo
 
         public Paragraph GenParaWithFigureBookmark(LanlaVoParagraph paramModel)
         { 
-            RunProperties runProps3 = new RunProperties();
             Text text3 = new Text();
             text3 = addText(paramModel.txt);
             Run run3 = new Run();
@@ -404,7 +401,6 @@ namespace LanlaVo
         public Paragraph GenParaWithBookmark(LanlaVoParagraph paramModel)
         {
 
-            RunProperties runProps3 = new RunProperties();
             Text text3 = new Text();
             text3 = addText(paramModel.txt);
             Run run3 = new Run();
